@@ -55,6 +55,7 @@ namespace UnityEngine
         /// </summary>
         public static void RunFrame()
         {
+            frame_++;
             foreach (MonoBehaviour behaviour in Behaviours())
             {
                 if (!behaviour.started && Alive(behaviour))
@@ -72,7 +73,6 @@ namespace UnityEngine
                 if (!Alive(routine.owner)) routines_.Remove(routine);
                 else if (routine.request != null ? routine.request.isDone : routine.frame < frame_ && routine.until <= time) Step(routine);
             }
-            frame_++;
         }
 
         internal static void StartCoroutine(MonoBehaviour owner, IEnumerator body)
