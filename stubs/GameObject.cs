@@ -108,11 +108,6 @@ namespace UnityEngine
 
         public Renderer renderer { get { return gameObject.renderer; } }
 
-        public Component GetComponent(string type)
-        {
-            return gameObject.GetComponent(type);
-        }
-
         public T GetComponent<T>() where T : Component
         {
             return gameObject.GetComponent<T>();
@@ -224,13 +219,13 @@ namespace UnityEngine
             arg = value;
             if (value == null) return !type.IsValueType;
             if (type.IsInstanceOfType(value)) return true;
-            if (!(value is string) || !(type.IsPrimitive || type.IsEnum)) return false;
+            if (!(value is string) || !type.IsPrimitive) return false;
             try
             {
-                arg = type.IsEnum ? Enum.Parse(type, (string)value) : Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
+                arg = Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
                 return true;
             }
-            catch (Exception e) when (e is FormatException || e is OverflowException || e is ArgumentException)
+            catch (Exception e) when (e is FormatException || e is OverflowException)
             {
                 return false;
             }

@@ -26,11 +26,6 @@ namespace UnityEngine
         public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
         public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
-
-        public override string ToString()
-        {
-            return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")";
-        }
     }
 
     public struct Vector2

@@ -11,16 +11,22 @@ using Xunit;
 /// Each test starts from empty prefs, with the example's scenes registered, and reads what the app
 /// prints, the messages traced among it.
 /// </summary>
-public abstract class SceneTest
+public abstract class SceneTest : IDisposable
 {
     private readonly StringWriter output_ = new StringWriter();
+    private readonly string prefs_ = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
 
     protected SceneTest()
     {
-        Environment.SetEnvironmentVariable("PLAYER_PREFS_FILE", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json"));
+        Environment.SetEnvironmentVariable("PLAYER_PREFS_FILE", prefs_);
         Environment.SetEnvironmentVariable("TRACE_MESSAGES", "1");
         Console.SetOut(output_);
         Scenes.Register();
+    }
+
+    public void Dispose()
+    {
+        File.Delete(prefs_);
     }
 
     /// <summary>Loads the main scene and runs its Start and the frame that it waits for.</summary>
