@@ -95,8 +95,7 @@ namespace UnityEngine
         public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
         {
             Messages.Trace(this, methodName, value);
-            if (!Messages.Deliver(this, methodName, value, true) && options == SendMessageOptions.RequireReceiver)
-                Debug.Log("BroadcastMessage " + methodName + " has no receiver under " + name);
+            Messages.Deliver(this, methodName, value, true);
         }
     }
 
