@@ -1,20 +1,14 @@
-// The program's start, doing the host's part: it loads the splash, runs frames until the main
-// scene has started, then reads taps from standard input, one a line: "Object method [argument]"
-// is sent to the active object of that name, as a button would; "wait S" runs S seconds of
-// frames. Every line also runs one frame.
+// The program's start, doing the host's part: it loads the splash, then reads taps from standard
+// input, one a line: "Object method [argument]" is sent to the active object of that name, as a
+// button would; "wait S" runs S seconds of frames. Every line also runs one frame. While the
+// splash shows, a tap for an object it doesn't hold, or the end of input, first runs frames until
+// the main scene has started.
 using System;
 using System.Globalization;
 using UnityEngine;
 
 Scenes.Register();
 Application.LoadLevel(0);
-while (Application.loadedLevel != 1)
-{
-    PlayerLoop.RunFrame();
-}
-// The main scene's Start, then the frame that startApplication waits for before it is ready.
-PlayerLoop.RunFrame();
-PlayerLoop.RunFrame();
 
 string line;
 while ((line = Console.ReadLine()) != null)
@@ -30,6 +24,10 @@ while ((line = Console.ReadLine()) != null)
     }
     else if (words.Length >= 2)
     {
+        if (Application.loadedLevel == 0 && GameObject.Find(words[0]) == null)
+        {
+            StartMainScene();
+        }
         GameObject target = GameObject.Find(words[0]);
         if (target == null)
         {
@@ -40,5 +38,20 @@ while ((line = Console.ReadLine()) != null)
             target.SendMessage(words[1], words.Length > 2 ? words[2] : null);
         }
     }
+    PlayerLoop.RunFrame();
+}
+if (Application.loadedLevel == 0)
+{
+    StartMainScene();
+}
+
+static void StartMainScene()
+{
+    while (Application.loadedLevel != 1)
+    {
+        PlayerLoop.RunFrame();
+    }
+    // The main scene's Start, then the frame that startApplication waits for before it is ready.
+    PlayerLoop.RunFrame();
     PlayerLoop.RunFrame();
 }

@@ -88,6 +88,7 @@ public class WorkoutSessionLibrary {
       session = courseSessionFromUserOptions();
       session.scratchName = courseNames[UserOptionsManager.sharedManager.workoutLevel]
         + " - " + session.name + " (" + courseTimings[UserOptionsManager.sharedManager.workoutTiming_course] + " " + language.counts + ")";
+      session.counts = int.Parse(courseTimings[UserOptionsManager.sharedManager.workoutTiming_course]);
       
       // set rythm
       for (int i = 0; i < session.exercises[0].steps.Count; i++) {

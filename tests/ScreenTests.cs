@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -81,10 +82,16 @@ public class ScreenTests : SceneTest
     public void LogAddsUpStockWorkoutsAndShowsTheirBadges()
     {
         StartMain();
+        Tap("Application", "workoutPattern_CourseDidChange", "1");
+        Tap("Application", "workoutTiming_CourseDidChange", "1");
+        StartMain();
+        WorkoutLog.logWorkout(app.activeWorkout, 1000);
+        Assert.Equal(1000, (int)WorkoutLog.getLogData()["2-3"]);
+
         WorkoutLog.logWorkout(Logged(true, 1, 2), 1000);
         WorkoutLog.logWorkout(Logged(true, 1, 2), 800);
         WorkoutLog.logWorkout(Logged(false, 1, 2), 500);
-        WorkoutLog.logWorkout(Logged(true, 2, 3), 1801);
+        WorkoutLog.logWorkout(Logged(true, 11, 2), 1801);
         WorkoutLog.logWorkout(Logged(true, 10, 4), 10800);
         WorkoutLog.logWorkout(Logged(true, 20, 2), 28800);
         WorkoutLog.logWorkout(Logged(true, 21, 4), 28801);
@@ -92,14 +99,13 @@ public class ScreenTests : SceneTest
 
         Tap("Menu", "didSelectLog");
         LogViewController log = Find<LogViewController>("LogPanel");
-        int[] badges = { 0, 6, 12, 25, 32 };
+        Dictionary<int, int> levels = new Dictionary<int, int> { [0] = 0, [6] = 0, [15] = 1, [12] = 2, [25] = 3, [32] = 4 };
         foreach (int i in Grid)
         {
-            int level = Array.IndexOf(badges, i);
-            Assert.Equal(level >= 0, log.lotuses[i].renderer.enabled);
-            if (level >= 0)
+            Assert.Equal(levels.ContainsKey(i), log.lotuses[i].renderer.enabled);
+            if (levels.ContainsKey(i))
             {
-                Assert.Same(log.materials[level], log.lotuses[i].renderer.material);
+                Assert.Same(log.materials[levels[i]], log.lotuses[i].renderer.material);
             }
         }
 
