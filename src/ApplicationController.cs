@@ -364,10 +364,12 @@ public class ApplicationController : MonoBehaviour
 	// state is presently.
 	public void initApplicationSettings()
 	{
-		// An unknown saved style gives index -1 and an IndexOutOfRangeException.
-		activeSoundPack_ = soundPacks[soundPackIndexFromName(UserOptionsManager.sharedManager.musicStyle)];
+		// An unknown saved style falls back to the first pack; an unknown saved language keeps the
+		// default one.
+		activeSoundPack_ = soundPacks[Math.Max(soundPackIndexFromName(UserOptionsManager.sharedManager.musicStyle), 0)];
 		
-		activeLanguage_ = languages[languageIndexFromName(UserOptionsManager.sharedManager.language)];
+		int langIndex = languageIndexFromName(UserOptionsManager.sharedManager.language);
+		if (langIndex != -1) activeLanguage_ = languages[langIndex];
  
       	notificationTarget.BroadcastMessage("foregroundVolumeDidChange", UserOptionsManager.sharedManager.foregroundVolume, SendMessageOptions.DontRequireReceiver);
 
@@ -498,6 +500,9 @@ public class ApplicationController : MonoBehaviour
 
 	public void musicStyleDidChange(string style)
 	{
+		// Unknown styles are ignored, leaving the current pack and saved option unchanged.
+		if (soundPackIndexFromName(style) == -1) return;
+
 		UserOptionsManager.sharedManager.musicStyle = style;
 
 		// Fetch the sound set that coresponds to the style the user selected

@@ -225,11 +225,23 @@ public static class Barycentric
 		float p = dist(x2, y2, vx, vy);
 
 
-		// Each weight is a sub-triangle's area over the whole; areas are never negative, so the
-		// sign checks only catch NaN.
-		uvw.u = triarea(b, o, p) / total;
-		uvw.v = triarea(c, n, p) / total;
-		uvw.w = triarea(a, n, o) / total;
+		// Each weight is a sub-triangle's area over the whole, negative when the point lies beyond
+		// that sub-triangle's edge of the whole.
+		uvw.u = triarea(b, o, p) / total * side(x1, y1, x2, y2, x0, y0, vx, vy);
+		uvw.v = triarea(c, n, p) / total * side(x2, y2, x0, y0, x1, y1, vx, vy);
+		uvw.w = triarea(a, n, o) / total * side(x0, y0, x1, y1, x2, y2, vx, vy);
+	}
+
+	/// <summary>
+	/// 1 when (vx, vy) lies on the same side of the line through (x0, y0) and (x1, y1) as (px, py),
+	/// or on the line; else -1.
+	/// </summary>
+	public static float side(float x0, float y0, float x1, float y1, float px, float py, float vx, float vy)
+	{
+		float dx = x1 - x0;
+		float dy = y1 - y0;
+
+		return (dx * (py - y0) - dy * (px - x0)) * (dx * (vy - y0) - dy * (vx - x0)) < 0f ? -1f : 1f;
 	}
 
 	public static bool isPointInTriangle(float x0, float y0, float x1, float y1,

@@ -100,8 +100,8 @@ public class  InfoViewController : MonoBehaviour
     
     /// <summary>
     /// Hides the old panel only when the panel really changes. The toggle states are always set, so
-    /// exactly one selector shows "Active". A key with no panel (for example "custom") gives a null
-    /// panel, and SetActiveRecursively is then called on it.
+    /// at most one selector shows "Active". A key with no panel (for example "custom") hides the old
+    /// panel and shows none.
     /// </summary>
     private void activatePage(string page)
     {
@@ -113,7 +113,10 @@ public class  InfoViewController : MonoBehaviour
             {
                 activePanel_.gameObject.SetActiveRecursively(false);
             }
-            panel.gameObject.SetActiveRecursively(true);
+            if (panel != null)
+            {
+                panel.gameObject.SetActiveRecursively(true);
+            }
 
             activePanel_ = panel;
         }

@@ -102,8 +102,11 @@ public class MenuSelectorController : MonoBehaviour
             }
                                    
             activePanel_ = panel;
-            activePanel_.gameObject.SetActiveRecursively(true);
-            activePanel_.gameObject.BroadcastMessage("panelDidBecomeActive", activePanel_, SendMessageOptions.DontRequireReceiver);
+            if (activePanel_ != null)
+            {
+                activePanel_.gameObject.SetActiveRecursively(true);
+                activePanel_.gameObject.BroadcastMessage("panelDidBecomeActive", activePanel_, SendMessageOptions.DontRequireReceiver);
+            }
 
             coursesButton.renderer.material.color = (page == "courses")?activeColor_:inactiveColor_;
             coursesButton.transform.FindChild("selIndicator").gameObject.SetActiveRecursively((page == "courses")?true:false);

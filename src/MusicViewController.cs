@@ -31,9 +31,8 @@ public class  MusicViewController : MonoBehaviour
 	{
 	    soundPacks_ = ((ApplicationController)GameObject.Find("Application").GetComponent("ApplicationController")).soundPacks;
 
-        // If the saved style or language is not in its list, the lookup gives -1 and indexing with
-        // it throws.
-        musicIdx_ = soundPackIndexFromName(UserOptionsManager.sharedManager.musicStyle);
+        // If the saved style or language is not in its list, the screen shows the list's first entry.
+        musicIdx_ = System.Math.Max(soundPackIndexFromName(UserOptionsManager.sharedManager.musicStyle), 0);
         musicLabel.Text = soundPacks_[musicIdx_].packName;
 
         languageChoices_ = new List<string>();
@@ -51,7 +50,7 @@ public class  MusicViewController : MonoBehaviour
         languageChoices_.Add("nederlandse");
         languageChoices_.Add("italiano");
 
-        langIdx_ = languageIndexFromName(UserOptionsManager.sharedManager.language);
+        langIdx_ = System.Math.Max(languageIndexFromName(UserOptionsManager.sharedManager.language), 0);
 
         languageValue.Text = languageChoices_[langIdx_];
 

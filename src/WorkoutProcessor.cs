@@ -207,6 +207,10 @@ public class WorkoutProcessor : MonoBehaviour {
 
     if (state_ == WorkoutProcessingState.inprocess) {
       notificationTarget.BroadcastMessage("workoutDidPause", activeWorkout_, SendMessageOptions.DontRequireReceiver);
+      // A gap after a step goes with the step, so it is not counted as a pause between exercises.
+      if (activeStep_ != null) delayTimer_ = 0.0f;
+      activeStepWaitingToBegin_ = false;
+      exerciseWaitingToBeginNextRep_ = false;
       // Dropping the step makes the exercise restart from its first step on resume.
       activeStep_ = null;
       // Takes the current exercise's time back out of the total. elapsedExerciseTime_ is not reset
@@ -236,6 +240,10 @@ public class WorkoutProcessor : MonoBehaviour {
       // Set to stopped only for the two broadcasts; receivers of them see stopped, and the
       // processor is idle again right after.
       state_ = WorkoutProcessingState.stopped;
+      // A gap under way ends with the workout, so the next one starts clean.
+      delayTimer_ = 0.0f;
+      activeStepWaitingToBegin_ = false;
+      exerciseWaitingToBeginNextRep_ = false;
       notificationTarget.BroadcastMessage("workoutDidStop", activeWorkout_, SendMessageOptions.DontRequireReceiver);
       notificationTarget.BroadcastMessage("workoutDidEnd", activeWorkout_, SendMessageOptions.DontRequireReceiver);
       state_ = WorkoutProcessingState.idle;

@@ -172,10 +172,9 @@ public class WorkoutSessionLibrary {
     if (info.ContainsKey("scratch_name"))
       session.scratchName = info["scratch_name"].ToString();
 
-    // The presence of "stock" marks the session as stock even when its value is false, as with
-    // createNewSession.
+    // The value of "stock" marks the session as stock or not, as with createNewSession's false.
     if (info.ContainsKey("stock")) {
-      session.isStock = true;
+      session.isStock = (bool)info["stock"];
       if (info.ContainsKey("stock-id"))
         session.stockId = (int)info["stock-id"];
     }

@@ -66,13 +66,19 @@ public class DrawingTests : SceneTest
     }
 
     [Fact]
-    public void PointInPolygonTellsInsideFromOutside()
+    public void PointInPolygonAndInTriangleTellInsideFromOutside()
     {
         float[] xs = { 10f, 10f, 90f };
         float[] ys = { 10f, 90f, 80f };
         Assert.True(Barycentric.pointInPolygon(3, xs, ys, 30f, 50f));
         Assert.False(Barycentric.pointInPolygon(3, xs, ys, 80f, 20f));
         Assert.False(Barycentric.pointInPolygon(3, xs, ys, 5f, 50f));
+
+        // (50, 44) lies just below the edge from (10, 10) to (90, 80).
+        BarycentricUVW uvw = new BarycentricUVW();
+        Assert.True(Barycentric.isPointInTriangle(10f, 10f, 10f, 90f, 90f, 80f, 30f, 50f, uvw));
+        Assert.False(Barycentric.isPointInTriangle(10f, 10f, 10f, 90f, 90f, 80f, 50f, 44f, uvw));
+        Assert.False(Barycentric.isPointInTriangle(10f, 10f, 10f, 90f, 90f, 80f, 5f, 50f, uvw));
     }
 
     /// <summary>The pixel halfway out from the dial's centre at that fraction of the circle.</summary>

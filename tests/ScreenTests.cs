@@ -38,6 +38,12 @@ public class ScreenTests : SceneTest
         Assert.True(menu.logButton.transform.FindChild("selIndicator").gameObject.active);
         Assert.False(menu.coursesButton.transform.FindChild("selIndicator").gameObject.active);
         Assert.False(menu.coursesPanel.gameObject.active);
+
+        // A page with no panel hides the old one and shows none; the next page shows as before.
+        Tap("Menu", "didSelectSessions");
+        Assert.False(menu.logPanel.gameObject.active);
+        Tap("Menu", "didSelectLog");
+        Assert.True(menu.logPanel.gameObject.active);
     }
 
     [Fact]
@@ -76,6 +82,16 @@ public class ScreenTests : SceneTest
         Tap("MusicPanel", "chimeBetweenDidChange");
         Assert.Equal(0, UserOptionsManager.sharedManager.chimeAtEndOfWorkout);
         Assert.Equal(1, UserOptionsManager.sharedManager.chimeBetweenExercise);
+
+        // A style that no pack has is not taken; a saved style or language that has none still starts.
+        Tap("Application", "musicStyleDidChange", "Harmony");
+        Assert.Equal("Tranquility", UserOptionsManager.sharedManager.musicStyle);
+        UserOptionsManager.sharedManager.musicStyle = "Harmony";
+        UserOptionsManager.sharedManager.language = "espanol";
+        StartMain();
+        Tap("Menu", "didSelectMusic");
+        Assert.Equal("english", app.activeLanguage.languageName);
+        Assert.Equal("Serenity", Find<MusicViewController>("MusicPanel").musicLabel.Text);
     }
 
     [Fact]
@@ -192,6 +208,11 @@ public class ScreenTests : SceneTest
         Tap("Menu", "didSelectInfo");
         Frames(6);
         Assert.Contains(Lines, l => l.StartsWith("TextScroller:  Atme durch die Nase"));
+
+        // A topic with no panel hides the shown one and marks none.
+        Tap("InfoPanel", "didSelectCustom");
+        Assert.False(info.videoPanel.gameObject.active);
+        Assert.Equal("Normal", info.videoSelector.StateName);
 
         Tap("InfoPanel", "didSelectBreathing");
         Assert.True(info.breathingPanel.gameObject.active);

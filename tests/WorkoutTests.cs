@@ -55,6 +55,32 @@ public class WorkoutTests : SceneTest
         Tap("Application", "stopButtonWasSelected");
         Assert.Equal(new[] { "workoutDidStop", "workoutDidEnd" }, Broadcasts);
         Assert.Equal(WorkoutProcessingState.idle, processor.processingState);
+
+        // Paused, or stopped and begun again, in the half-second gap after a step: the first step
+        // begins once, and the gap is not reported as a pause between exercises.
+        Tap("Application", "beginButtonWasSelected");
+        RunToTheGapAfterInhale();
+        Tap("Application", "pauseButtonWasSelected");
+        Frames(50);
+        Tap("Application", "resumeButtonWasSelected");
+        Frames(50);
+        Assert.Equal(new[] { "inhaleStepDidEnd", "workoutDidPause", "workoutDidResume", "workoutExerciseDidBegin", "inhaleStepDidBegin" }, Broadcasts);
+        Assert.DoesNotContain(Lines, l => l.Contains("pauseBetweenExerciseDidProgress"));
+        RunToTheGapAfterInhale();
+        Tap("Application", "stopButtonWasSelected");
+        Tap("Application", "beginButtonWasSelected");
+        Frames(50);
+        Assert.Equal(new[] { "inhaleStepDidEnd", "workoutDidStop", "workoutDidEnd", "workoutDidBegin", "workoutExerciseDidBegin", "inhaleStepDidBegin" }, Broadcasts);
+        Assert.DoesNotContain(Lines, l => l.Contains("pauseBetweenExerciseDidProgress"));
+    }
+
+    private void RunToTheGapAfterInhale()
+    {
+        ClearOutput();
+        for (int i = 0; i < 500 && !Broadcasts.Contains("inhaleStepDidEnd"); i++)
+        {
+            PlayerLoop.RunFrame();
+        }
     }
 
     [Fact]
