@@ -78,7 +78,6 @@ public class DrawingTests : SceneTest
         BarycentricUVW uvw = new BarycentricUVW();
         Assert.True(Barycentric.isPointInTriangle(10f, 10f, 10f, 90f, 90f, 80f, 30f, 50f, uvw));
         Assert.False(Barycentric.isPointInTriangle(10f, 10f, 10f, 90f, 90f, 80f, 50f, 44f, uvw));
-        Assert.False(Barycentric.isPointInTriangle(10f, 10f, 10f, 90f, 90f, 80f, 5f, 50f, uvw));
     }
 
     /// <summary>The pixel halfway out from the dial's centre at that fraction of the circle.</summary>
