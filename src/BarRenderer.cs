@@ -134,7 +134,7 @@ public class BarRenderer
 			// 160 and ox 20.
 			int d = Mathf.RoundToInt(texture_.width * scaleFactor_);
 			// Integer division happens before rounding, so an odd leftover loses half a pixel.
-			float ox = scaleFactor_ < 1f ? (float)Mathf.RoundToInt((float)((texture_.width - d) / 2)) : 0f;
+			float ox = scaleFactor_ < 1f ? Mathf.RoundToInt((texture_.width - d) / 2) : 0f;
 
 			Line l = new Line();
 			l.a.y = thickness_;
@@ -154,7 +154,7 @@ public class BarRenderer
 				// end at 0.25, 0.5 and 1.
 				float perc = accum / total;
 				
-				l.b.x = Mathf.RoundToInt(perc * (float)d) + (int)ox;
+				l.b.x = Mathf.RoundToInt(perc * d) + (int)ox;
 				
 				Color color = Helper.colorForActivity(skin_, step);
 				// Forced opaque so later drawing, which skips opaque pixels, cannot paint over
@@ -336,7 +336,7 @@ public static class BresenhamLine
 				double adjustment = Mathf.Cos(Mathf.Atan2(h, w));
 
 				if (adjustment != 0)
-					thickness = (int)((float)thick / adjustment);
+					thickness = (int)(thick / adjustment);
 				else
 					thickness = 1;
 			}
@@ -436,7 +436,7 @@ public static class BresenhamLine
 			double adjustment = Mathf.Sin(Mathf.Atan2(h, w));
 
 			if (adjustment != 0)
-				thickness = (int)((float)thick / adjustment);
+				thickness = (int)(thick / adjustment);
 			else
 				thickness = 1;
 

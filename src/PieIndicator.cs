@@ -224,9 +224,9 @@ public class PieIndicator {
         int endY = Mathf.RoundToInt(centerPoint_.y + radius_ * Mathf.Sin(stopRadians));
         
         // find the bounding box of the triangle i.e. a rectangle that surrounds the triangle
-        int minX = endX < (int)centerPoint_.x ? (int)0 : (int)centerPoint_.x - textureOffset_.offset;
+        int minX = endX < (int)centerPoint_.x ? 0 : (int)centerPoint_.x - textureOffset_.offset;
         int maxX = endX < (int)centerPoint_.x ? (int)centerPoint_.x + textureOffset_.offset : texture_.width; 
-        int minY = endY < (int)centerPoint_.y ? (int)0 : (int)centerPoint_.y - textureOffset_.offset; 
+        int minY = endY < (int)centerPoint_.y ? 0 : (int)centerPoint_.y - textureOffset_.offset; 
         int maxY = endY < (int)centerPoint_.y ? (int)centerPoint_.y + textureOffset_.offset : texture_.height; 
         
         // however this would be a rectangle that mostly surrounds a rectangle and not a triangle

@@ -122,7 +122,7 @@ public class WorkoutSessionLibrary {
 
   public WorkoutSession createNewSession(string name) {
     // Saved at once, so the new pattern survives even if the user never edits it.
-    WorkoutSession session = sessionWithHash((Hashtable)iTween.Hash(
+    WorkoutSession session = sessionWithHash(iTween.Hash(
       "stock", false,
       "name", name,
       "scratch_name", name,
@@ -186,16 +186,16 @@ public class WorkoutSessionLibrary {
     exercise.pauseDuration = 0f;
 
     if (info.ContainsKey("inhale"))
-      exercise.steps.Add((WorkoutStep)new InhaleActivity("inhale", 1f * (int)info["inhale"], (int)info["inhale"]));
+      exercise.steps.Add(new InhaleActivity("inhale", 1f * (int)info["inhale"], (int)info["inhale"]));
 
     if (info.ContainsKey("inhaleretain"))
-      exercise.steps.Add((WorkoutStep)new InhaleRetainActivity("inhale retain", 1f * (int)info["inhaleretain"], (int)info["inhaleretain"]));
+      exercise.steps.Add(new InhaleRetainActivity("inhale retain", 1f * (int)info["inhaleretain"], (int)info["inhaleretain"]));
 
     if (info.ContainsKey("exhale"))
-      exercise.steps.Add((WorkoutStep)new ExhaleActivity("exhale", 1f * (int)info["exhale"], (int)info["exhale"]));
+      exercise.steps.Add(new ExhaleActivity("exhale", 1f * (int)info["exhale"], (int)info["exhale"]));
 
     if (info.ContainsKey("exhaleretain"))
-      exercise.steps.Add((WorkoutStep)new ExhaleRetainActivity("exhale retain", 1f * (int)info["exhaleretain"], (int)info["exhaleretain"]));
+      exercise.steps.Add(new ExhaleRetainActivity("exhale retain", 1f * (int)info["exhaleretain"], (int)info["exhaleretain"]));
     
     session.exercises.Add(exercise);
 
@@ -233,16 +233,16 @@ public class WorkoutSessionLibrary {
         // duplicate key.
         for (int k = 0; k < customSessions_[i].exercises[j].steps.Count; k++) {
           if (customSessions_[i].exercises[j].steps[k] is InhaleActivity)
-            serializedExercise.Add("inhale", (int)customSessions_[i].exercises[j].steps[k].ratio);
+            serializedExercise.Add("inhale", customSessions_[i].exercises[j].steps[k].ratio);
 
           if (customSessions_[i].exercises[j].steps[k] is InhaleRetainActivity)
-            serializedExercise.Add("inhaleretain", (int)customSessions_[i].exercises[j].steps[k].ratio);
+            serializedExercise.Add("inhaleretain", customSessions_[i].exercises[j].steps[k].ratio);
 
           if (customSessions_[i].exercises[j].steps[k] is ExhaleActivity)
-            serializedExercise.Add("exhale", (int)customSessions_[i].exercises[j].steps[k].ratio);
+            serializedExercise.Add("exhale", customSessions_[i].exercises[j].steps[k].ratio);
 
           if (customSessions_[i].exercises[j].steps[k] is ExhaleRetainActivity)
-            serializedExercise.Add("exhaleretain", (int)customSessions_[i].exercises[j].steps[k].ratio);
+            serializedExercise.Add("exhaleretain", customSessions_[i].exercises[j].steps[k].ratio);
         }
 
         serializedExercises.Add(serializedExercise);
@@ -279,7 +279,7 @@ public class WorkoutSessionLibrary {
   public void addExerciseToSession(WorkoutSession sess) {
     // The temporary session only supplies a fresh exercise with a 2 : 2 pattern; the session
     // itself is thrown away.
-    WorkoutSession session = sessionWithHash((Hashtable)iTween.Hash(
+    WorkoutSession session = sessionWithHash(iTween.Hash(
       "name", string.Empty,
       "inhale", 2,
       "exhale", 2));
@@ -345,14 +345,14 @@ public class WorkoutSessionLibrary {
 
     // List positions are the workoutPattern_course indices for each level, so reordering changes
     // which pattern a saved option selects.
-    stockBeginnerSessions_.Add(sessionWithHash((Hashtable)iTween.Hash(
+    stockBeginnerSessions_.Add(sessionWithHash(iTween.Hash(
       "stock", true,
       "stock-id", 1,
       "name", "1 : 2",
       "inhale", 1,
       "exhale", 2)));
 
-    stockBeginnerSessions_.Add(sessionWithHash((Hashtable)iTween.Hash(
+    stockBeginnerSessions_.Add(sessionWithHash(iTween.Hash(
       "stock", true,
       "stock-id", 2,
       "name", "1 : 1 : 2",
@@ -360,7 +360,7 @@ public class WorkoutSessionLibrary {
       "inhaleretain", 1,
       "exhale", 2)));
 
-    stockIntermediateSessions_.Add(sessionWithHash((Hashtable)iTween.Hash(
+    stockIntermediateSessions_.Add(sessionWithHash(iTween.Hash(
       "stock", true,
       "stock-id", 10,
       "name", "1 : 2 : 2",
@@ -368,7 +368,7 @@ public class WorkoutSessionLibrary {
       "inhaleretain", 2,
       "exhale", 2)));
 
-    stockIntermediateSessions_.Add(sessionWithHash((Hashtable)iTween.Hash(
+    stockIntermediateSessions_.Add(sessionWithHash(iTween.Hash(
       "stock", true,
       "stock-id", 11,
       "name", "1 : 3 : 2",
@@ -376,7 +376,7 @@ public class WorkoutSessionLibrary {
       "inhaleretain", 3,
       "exhale", 2)));
 
-    stockIntermediateSessions_.Add(sessionWithHash((Hashtable)iTween.Hash(
+    stockIntermediateSessions_.Add(sessionWithHash(iTween.Hash(
       "stock", true,
       "stock-id", 12,
       "name", "1 : 4 : 2",
@@ -384,7 +384,7 @@ public class WorkoutSessionLibrary {
       "inhaleretain", 4,
       "exhale", 2)));
 
-    stockAdvancedSessions_.Add(sessionWithHash((Hashtable)iTween.Hash(
+    stockAdvancedSessions_.Add(sessionWithHash(iTween.Hash(
       "stock", true,
       "stock-id", 20,
       "name", "1 : 3 : 2 : 1",
@@ -393,7 +393,7 @@ public class WorkoutSessionLibrary {
       "exhale", 2,
       "exhaleretain", 1)));
 
-    stockAdvancedSessions_.Add(sessionWithHash((Hashtable)iTween.Hash(
+    stockAdvancedSessions_.Add(sessionWithHash(iTween.Hash(
       "stock", true,
       "stock-id", 21,
       "name", "1 : 4 : 2 : 1",
