@@ -72,7 +72,7 @@ public class DialRenderer
 		// unknown guid draws nothing but progress is still recorded.
 		if (piece != null && piece.percentageOfPie < percentage)
 		{
-			pie_.fillArcByLine(pie_.findPieceByGuid(guid), -(exercisePercentComplete_ * TWO_PI), -(percentage * TWO_PI));
+			pie_.fillArcByLine(piece, -(exercisePercentComplete_ * TWO_PI), -(percentage * TWO_PI));
 		}
 
 		exercisePercentComplete_ = percentage;

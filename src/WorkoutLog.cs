@@ -39,8 +39,7 @@ public class WorkoutLog : MonoBehaviour {
 	}
 	
 	public static JsonData getLogData() {
-		string logData = string.Empty;
-		logData = PlayerPrefs.GetString("log", defaultValues_);
+		string logData = PlayerPrefs.GetString("log", defaultValues_);
 		return JsonMapper.ToObject(logData);
 	}
 

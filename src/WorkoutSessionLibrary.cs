@@ -40,7 +40,7 @@ public class WorkoutSessionLibrary {
     {
       ApplicationController appCtr = (GameObject.Find("Application").GetComponent("ApplicationController") as ApplicationController);
       List<string> courseNames = new List<string>();
-      LanguagePack language = (GameObject.Find("Application").GetComponent("ApplicationController") as ApplicationController).activeLanguage;
+      LanguagePack language = appCtr.activeLanguage;
 
       if (appCtr.appFeatureMode == AppFeatureMode.full) {
         courseNames.Add(language.beginner);
