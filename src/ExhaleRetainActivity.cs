@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// One inhale-hold-exhale-hold phase; it reports its begin, end and progress to the screen under
-/// the exhaleRetain message names.
+/// The hold after exhaling; it reports its begin, end and progress to the screen under the
+/// exhaleRetain message names.
 /// </summary>
 public class ExhaleRetainActivity : ActivityStep {
 	

@@ -166,25 +166,25 @@ public class PieIndicator {
     }
     
 	public void fill() {
-		float prevPieceRadians = 0f;
+		float prevPiecePercentage = 0f;
 	    foreach (Piece piece in pieces_) {
             // The counter runs on negated fractions, so each slice is swept from the previous
             // piece's end to its own.
-            for (float i = (-prevPieceRadians); i <= (-piece.percentageOfPie); i += 3.5e-3f) {
-                fillArc(prevPieceRadians*TWO_PI, (-i)*TWO_PI, piece.color);
+            for (float i = (-prevPiecePercentage); i <= (-piece.percentageOfPie); i += 3.5e-3f) {
+                fillArc(prevPiecePercentage*TWO_PI, (-i)*TWO_PI, piece.color);
             }
-            prevPieceRadians = (piece.percentageOfPie);
+            prevPiecePercentage = (piece.percentageOfPie);
 	    }
         texture_.Apply();
 	}
 	
 	public void fillByLine() {
-        float prevPieceRadians = 0f;
+        float prevPiecePercentage = 0f;
 	    foreach (Piece piece in pieces_) {
-            for (float i = (-prevPieceRadians); i <= (-piece.percentageOfPie); i += 1e-3f) {
+            for (float i = (-prevPiecePercentage); i <= (-piece.percentageOfPie); i += 1e-3f) {
                 BresenhamLine.drawLineOnTexture(texture_, makeLine((-i)), piece.color, 4);
             }
-            prevPieceRadians = (piece.percentageOfPie);
+            prevPiecePercentage = (piece.percentageOfPie);
 	    }
         texture_.Apply();
 	}

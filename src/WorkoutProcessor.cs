@@ -9,7 +9,7 @@ public enum WorkoutProcessingState {
 }
 
 /// <summary>
-/// Drives one workout from FixedUpdate: exercises in order, each repeated currentRep_ times, each
+/// Drives one workout from FixedUpdate: exercises in order, each run its repetitions times, each
 /// repetition stepping through its steps, with a short gap between steps and the exercise's pause
 /// between exercises.
 /// </summary>
