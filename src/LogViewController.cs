@@ -74,32 +74,32 @@ public class LogViewController : MonoBehaviour
 
         for (int i = 0; i < 3; ++i)
         {
-            updateLotusAtPositionWithDuration(0, i, getDurationForExerciseAndCount(log_, 1, i + 2));
+            updateLotusAtPositionWithDuration(0, i, getDurationForExerciseAndCount(log_, (int)PrimaryExerciseType.BalanceBreath, i + 2));
         }
         for (int i = 0; i < 3; ++i)
         {
-            updateLotusAtPositionWithDuration(1, i, getDurationForExerciseAndCount(log_, 2, i + 2));
+            updateLotusAtPositionWithDuration(1, i, getDurationForExerciseAndCount(log_, (int)PrimaryExerciseType.Breath, i + 2));
         }
 
         for (int i = 0; i < 3; ++i)
         {
-            updateLotusAtPositionWithDuration(2, i, getDurationForExerciseAndCount(log_, 10, i + 2));
+            updateLotusAtPositionWithDuration(2, i, getDurationForExerciseAndCount(log_, (int)PrimaryExerciseType.StarKapalabati, i + 2));
         }
         for (int i = 0; i < 3; ++i)
         {
-            updateLotusAtPositionWithDuration(3, i, getDurationForExerciseAndCount(log_, 11, i + 2));
+            updateLotusAtPositionWithDuration(3, i, getDurationForExerciseAndCount(log_, (int)PrimaryExerciseType.QuickRelaxBreath, i + 2));
         }
         for (int i = 0; i < 3; ++i)
         {
-            updateLotusAtPositionWithDuration(4, i, getDurationForExerciseAndCount(log_, 12, i + 2));
+            updateLotusAtPositionWithDuration(4, i, getDurationForExerciseAndCount(log_, (int)PrimaryExerciseType.CycleBreath, i + 2));
         }
         for (int i = 0; i < 3; ++i)
         {
-            updateLotusAtPositionWithDuration(5, i, getDurationForExerciseAndCount(log_, 20, i + 2));
+            updateLotusAtPositionWithDuration(5, i, getDurationForExerciseAndCount(log_, (int)PrimaryExerciseType.Powerbreath, i + 2));
         }
         for (int i = 0; i < 3; ++i)
         {
-            updateLotusAtPositionWithDuration(6, i, getDurationForExerciseAndCount(log_, 21, i + 2));
+            updateLotusAtPositionWithDuration(6, i, getDurationForExerciseAndCount(log_, (int)PrimaryExerciseType.Sudarshan, i + 2));
         }
         
     }

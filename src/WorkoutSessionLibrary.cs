@@ -347,14 +347,14 @@ public class WorkoutSessionLibrary {
     // which pattern a saved option selects.
     stockBeginnerSessions_.Add(sessionWithHash(iTween.Hash(
       "stock", true,
-      "stock-id", 1,
+      "stock-id", (int)PrimaryExerciseType.BalanceBreath,
       "name", "1 : 2",
       "inhale", 1,
       "exhale", 2)));
 
     stockBeginnerSessions_.Add(sessionWithHash(iTween.Hash(
       "stock", true,
-      "stock-id", 2,
+      "stock-id", (int)PrimaryExerciseType.Breath,
       "name", "1 : 1 : 2",
       "inhale", 1,
       "inhaleretain", 1,
@@ -362,7 +362,7 @@ public class WorkoutSessionLibrary {
 
     stockIntermediateSessions_.Add(sessionWithHash(iTween.Hash(
       "stock", true,
-      "stock-id", 10,
+      "stock-id", (int)PrimaryExerciseType.StarKapalabati,
       "name", "1 : 2 : 2",
       "inhale", 1,
       "inhaleretain", 2,
@@ -370,7 +370,7 @@ public class WorkoutSessionLibrary {
 
     stockIntermediateSessions_.Add(sessionWithHash(iTween.Hash(
       "stock", true,
-      "stock-id", 11,
+      "stock-id", (int)PrimaryExerciseType.QuickRelaxBreath,
       "name", "1 : 3 : 2",
       "inhale", 1,
       "inhaleretain", 3,
@@ -378,7 +378,7 @@ public class WorkoutSessionLibrary {
 
     stockIntermediateSessions_.Add(sessionWithHash(iTween.Hash(
       "stock", true,
-      "stock-id", 12,
+      "stock-id", (int)PrimaryExerciseType.CycleBreath,
       "name", "1 : 4 : 2",
       "inhale", 1,
       "inhaleretain", 4,
@@ -386,7 +386,7 @@ public class WorkoutSessionLibrary {
 
     stockAdvancedSessions_.Add(sessionWithHash(iTween.Hash(
       "stock", true,
-      "stock-id", 20,
+      "stock-id", (int)PrimaryExerciseType.Powerbreath,
       "name", "1 : 3 : 2 : 1",
       "inhale", 1,
       "inhaleretain", 3,
@@ -395,7 +395,7 @@ public class WorkoutSessionLibrary {
 
     stockAdvancedSessions_.Add(sessionWithHash(iTween.Hash(
       "stock", true,
-      "stock-id", 21,
+      "stock-id", (int)PrimaryExerciseType.Sudarshan,
       "name", "1 : 4 : 2 : 1",
       "inhale", 1,
       "inhaleretain", 4,
