@@ -320,9 +320,9 @@ public class ApplicationController : MonoBehaviour
     	//get a unique token to identify this process
     	guid_ = getAppUniqueId();
 
-    	// Overwritten with the saved language by initApplicationSettings just below.
     	activeSkin = skins[defaultSkinIndex];
     	
+    	// Overwritten with the saved language by initApplicationSettings just below.
     	activeLanguage = languages[defaultLanguageIndex];
 		
 		//initialize
